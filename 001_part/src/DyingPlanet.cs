@@ -55,13 +55,14 @@ public class DyingPlanet : MonoBehaviour {
         if ( gameObject.transform.localScale.x < modelSizeDestroy || gameObject.transform.position.magnitude < destroyDistance ) {
             if ( player.transform.IsChildOf( transform.parent ) ) {
 
-                // Detach the player before destroying so they are not destroyed with it. They
-                // become kinematic only if the game is already over, otherwise physics resumes.
+                // Detach the player before destroying the planet's root so they are not destroyed
+                // with it. They become kinematic only if the game is already over, otherwise physics
+                // resumes.
                 player.rigidbody.isKinematic = gameOverState.isGameOver;
                 player.transform.parent = null;
             }
 
-            Destroy( this.gameObject );
+            Destroy( transform.parent.gameObject );
         }
     }
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameOverState : MonoBehaviour {
+
+    public bool isGameOver;
+}
