@@ -24,7 +24,7 @@ public static class Scene_1_World {
         explosion.prefab = true;
         GameObject planet = MakePlanet( "Planet", Vector3.zero, 1, explosion );
         planet.prefab = true;
-        MakePlanet( "StartingPlanet_Master", new Vector3( 0, 120, 0 ), 40, explosion );
+        MakePlanet( "StartingPlanet_Master", new Vector3( 0, 90, 0 ), 40, explosion );
 
         GameObject redStuff = Make( "RedStuff", "Untagged", Vector3.zero, 80 );
         GameObject blackHole = Make( "BlackHole", "Untagged", Vector3.zero, 80 );
@@ -38,7 +38,7 @@ public static class Scene_1_World {
         blackHole.AddComponent<SphereCollider>().isTrigger = true;
 
         // On the outer side of the starting planet, just touching it.
-        GameObject player = Make( "Player", "Player", new Vector3( 0, 142, 0 ), 5 );
+        GameObject player = Make( "Player", "Player", new Vector3( 0, 112, 0 ), 5 );
         player.AddComponent<PlayerController>();
         player.AddComponent<Rigidbody>();
         player.AddComponent<Rotate>();
