@@ -77,10 +77,12 @@ public class GameTests {
         Assert.InRange( ( Degrees( planet.transform.position ) - angle + 360 ) % 360, before.orbitSpeed, before.orbitSpeed + 0.1f );
 
         ArrayList lastPlanets = Ring( 3 ).planets;
+        float next = Ring( 2 ).radius, last = Ring( 3 ).radius;
         foreach ( GameObject emptied in Ring( 1 ).planets ) UnityEngine.Object.Destroy( emptied );
         Play( 0.1f );
         Assert.Equal( 3, Rings.Count );
         Assert.Same( lastPlanets, Ring( 2 ).planets );
+        Assert.Equal( last - Ring( 2 ).radius, next - Ring( 1 ).radius, 3 );
 
         State.isGameOver = true;
         Vector3 easing = planet.transform.position;
@@ -245,8 +247,8 @@ public class GameTests {
         Vector3 end = new Vector3( 0, 0, -70 );
         float away = Vector3.Distance( end, Camera.main.transform.position );
         State.isGameOver = true;
-        Play( 3 );
-        Assert.InRange( Vector3.Distance( end, Camera.main.transform.position ), 0, away / 2 );
+        Play( 1 );
+        Assert.InRange( Vector3.Distance( end, Camera.main.transform.position ), 0, away / 10 );
     }
 
     [Fact]

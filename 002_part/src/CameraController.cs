@@ -16,6 +16,8 @@ public class CameraController : MonoBehaviour
 
 	private GameOverState gameoverState;
 
+	private Vector3 velocity;
+
 	public CameraController()
 	{
 		CameraZoomRate = 0.5f;
@@ -34,7 +36,6 @@ public class CameraController : MonoBehaviour
 		if (Input.GetButtonUp(@"Fullscreen")) Screen.fullScreen = !Screen.fullScreen;
 		if (gameoverState.isGameOver)
 		{
-			Vector3 velocity = default(Vector3);
 			transform.position = Vector3.SmoothDamp(transform.position, new Vector3(0, 0, -70), ref velocity, 0.35f);
 		}
 		else

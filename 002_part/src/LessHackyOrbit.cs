@@ -72,7 +72,7 @@ public class LessHackyOrbit : MonoBehaviour
 			}
 			orbitRings[index] = currentRing;
 			// A ring with no live planets left is dropped.
-			if (isRingEmpty) orbitRings.RemoveAt(index);
+			if (isRingEmpty) orbitRings.RemoveAt(index--);
 		}
 	}
 }
