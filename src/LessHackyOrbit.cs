@@ -33,28 +33,25 @@ public class LessHackyOrbit : MonoBehaviour
 
 	public virtual void Start()
 	{
-		gameOverState = (GameOverState)((Component)GetComponent(typeof(GameOverState)));
+		gameOverState = GetComponent<GameOverState>();
 		gameStartTime = Time.time;
 	}
 
 	public virtual void Update()
 	{
 		float elapsedTime = Time.time - gameStartTime;
-		orbitRings = ((Globals)((Component)GetComponent(typeof(Globals)))).orbitRings;
-		for (int index = 0; index < orbitRings.Count; index = checked(index + 1))
+		orbitRings = GetComponent<Globals>().orbitRings;
+		for (int index = 0; index < orbitRings.Count; index++)
 		{
 			OrbitRing currentRing = (OrbitRing)orbitRings[index];
 			bool isRingEmpty = true;
 			// Fall speed grows with time: after 20 s it is 3 + 20 * 0.1 = 5 units per second.
 			currentRing.radius = currentRing.radius - (RateOfFall + elapsedTime * FallAccelerationFactor) * Time.deltaTime;
-			for (int planetIndex = 0; planetIndex < currentRing.planets.Count; planetIndex = checked(planetIndex + 1))
+			for (int planetIndex = 0; planetIndex < currentRing.planets.Count; planetIndex++)
 			{
-				object planetObject;
-				if (!(currentRing.planets[planetIndex] is GameObject)) planetObject = Boo.Lang.Runtime.RuntimeServices.Coerce(currentRing.planets[planetIndex], typeof(GameObject));
-				else planetObject = currentRing.planets[planetIndex];
-				GameObject planetGameObject = (GameObject)planetObject;
+				GameObject planetGameObject = (GameObject)currentRing.planets[planetIndex];
 				// Destroyed planets are skipped and do not count toward keeping the ring alive.
-				if ((UnityEngine.Object)planetGameObject == (UnityEngine.Object)null)
+				if (planetGameObject == null)
 				{
 					continue;
 				}
