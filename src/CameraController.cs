@@ -14,7 +14,7 @@ public class CameraController : MonoBehaviour
 
 	private GameObject player;
 
-	private GameOverState gameoverState;
+	private GameOverState gameOverState;
 
 	private Vector3 velocity;
 
@@ -27,43 +27,37 @@ public class CameraController : MonoBehaviour
 	public virtual void Start()
 	{
 		// Takes the first object tagged Player; the scene needs at least one.
-		player = (GameObject)GameObject.FindGameObjectsWithTag(@"Player")[0];
-		gameoverState = (GameOverState)((Component)GameObject.Find(@"BlackHole").GetComponent(typeof(GameOverState)));
+		player = GameObject.FindGameObjectsWithTag("Player")[0];
+		gameOverState = GameObject.Find("BlackHole").GetComponent<GameOverState>();
 	}
 
 	public virtual void Update()
 	{
-		if (Input.GetButtonUp(@"Fullscreen")) Screen.fullScreen = !Screen.fullScreen;
-		if (gameoverState.isGameOver)
+		if (Input.GetButtonUp("Fullscreen")) Screen.fullScreen = !Screen.fullScreen;
+		if (gameOverState.isGameOver)
 		{
 			transform.position = Vector3.SmoothDamp(transform.position, new Vector3(0, 0, -70), ref velocity, 0.35f);
 		}
 		else
 		{
 			// Halving x and y aims the camera at the midpoint between the centre and the player.
-			Vector3 vector = player.transform.position;
-			vector.x = vector.x / 2f;
-			vector.y = vector.y / 2f;
-			Vector3 centerOnScreenWorldPosition;
-			Vector3 targetCameraZ;
-			float zoom;
-			float currentCameraZoom;
+			Vector3 midpoint = player.transform.position;
+			midpoint.x = midpoint.x / 2f;
+			midpoint.y = midpoint.y / 2f;
 			Vector3 cameraPosition = transform.position;
-			cameraPosition.x = vector.x;
+			cameraPosition.x = midpoint.x;
+			cameraPosition.y = midpoint.y;
 			transform.position = cameraPosition;
-			cameraPosition = transform.position;
-			cameraPosition.y = vector.y;
-			transform.position = cameraPosition;
-			transform.LookAt(vector, Vector3.up);
-			centerOnScreenWorldPosition = Camera.main.WorldToScreenPoint(player.transform.position);
-			targetCameraZ = Camera.main.WorldToScreenPoint(Vector3.zero);
-			zoom = Vector3.Distance(centerOnScreenWorldPosition, targetCameraZ);
+			transform.LookAt(midpoint, Vector3.up);
+			Vector3 playerOnScreen = Camera.main.WorldToScreenPoint(player.transform.position);
+			Vector3 centreOnScreen = Camera.main.WorldToScreenPoint(Vector3.zero);
+			float zoom = Vector3.Distance(playerOnScreen, centreOnScreen);
 			// Grows faster than linear: at 100 px the zoom is about -56, at 300 px about -207.
 			zoom = zoom * 1.02f * Mathf.Pow(1.001f, zoom) * -CameraZoomRate;
 			// Keeps z at -CameraMinZoom or further back.
 			zoom = Mathf.Clamp(zoom, float.NegativeInfinity, -CameraMinZoom);
-			currentCameraZoom = default(float);
-			zoom = Mathf.SmoothDamp(transform.position.z, zoom, ref currentCameraZoom, 1f * Time.deltaTime);
+			float zoomVelocity = 0;
+			zoom = Mathf.SmoothDamp(transform.position.z, zoom, ref zoomVelocity, Time.deltaTime);
 			cameraPosition = transform.position;
 			cameraPosition.z = zoom;
 			transform.position = cameraPosition;

@@ -53,7 +53,6 @@ namespace UnityEngine {
             return c;
         }
         public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent( Type type ) => components.FirstOrDefault( type.IsInstanceOfType );
 
         public static GameObject Find( string name ) => Engine.Live().FirstOrDefault( o => o.name == name );
         public static GameObject FindGameObjectWithTag( string tag ) => FindGameObjectsWithTag( tag ).FirstOrDefault();
@@ -65,7 +64,6 @@ namespace UnityEngine {
         public Transform transform => gameObject.transform;
         public Rigidbody rigidbody => gameObject.rigidbody;
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-        public Component GetComponent( Type type ) => gameObject.GetComponent( type );
         internal virtual Component CopyTo( GameObject owner ) {
             Component copy = (Component)MemberwiseClone();
             copy.gameObject = owner;
