@@ -11,10 +11,6 @@ public class ZoomFocusComponent : MonoBehaviour
 
 	public Camera GameCameraComp;
 
-	public ZoomFocusComponent()
-	{
-	}
-
 	public virtual void Update()
 	{
 	}
