@@ -23,7 +23,7 @@ public class DyingPlanet : MonoBehaviour {
     /// the centre. After game over every planet shrinks fast and is removed only near the origin.
     /// </summary>
     void Update() {
-        float rst = 0;
+        float shrink = 0;
         float r = 1;
         float destroyDistance = 15;
         float modelSizeDestroy = 10;
@@ -31,23 +31,23 @@ public class DyingPlanet : MonoBehaviour {
         if ( gameOverState.isGameOver ) {
             // A fixed 60 units per second on top of the size-based rate, so game-over collapse is
             // quick whatever the planet's size.
-            rst += Time.deltaTime * 60;
+            shrink += Time.deltaTime * 60;
             destroyDistance = 5;
             modelSizeDestroy = 0;
         }
 
         if ( isDying || gameOverState.isGameOver ) {
-            rst += Time.deltaTime * transform.lossyScale.x * .05f;
+            shrink += Time.deltaTime * transform.lossyScale.x * .05f;
 
             // While the player rides this planet, pull them toward its centre by the same fraction
             // the scale shrank this frame, so they stay on the surface.
             if ( player.transform.IsChildOf( transform.parent ) && !gameOverState.isGameOver ) {
 
-                r = rst / gameObject.transform.localScale.x;
+                r = shrink / gameObject.transform.localScale.x;
                 player.transform.position -= ( player.transform.position - transform.position ) * r;
             }
 
-            transform.localScale -= new Vector3( rst, rst, rst / 3 );
+            transform.localScale -= new Vector3( shrink, shrink, shrink / 3 );
         }
 
         // With modelSizeDestroy at 0 after game over, only the distance test or a negative scale
