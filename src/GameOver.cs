@@ -6,7 +6,7 @@ public class GameOver : MonoBehaviour {
 	private GameOverState gameOverState;
 	private bool waiting;
     private float timer;
-    private float planetScale;
+    private float blackHoleScale;
 
     public GameObject RedStuff;
 
@@ -22,7 +22,7 @@ public class GameOver : MonoBehaviour {
         timer = 3;
         gameOverState = GetComponent<GameOverState>();
 		waiting = false;
-        planetScale = gameObject.transform.lossyScale.x;
+        blackHoleScale = gameObject.transform.lossyScale.x;
 	}
 
 	void Update () {
@@ -35,11 +35,11 @@ public class GameOver : MonoBehaviour {
 			}
             else {
                 // Grows about 25% per second, compounding each frame.
-                planetScale *= (Time.deltaTime * 0.25f) + 1;
+                blackHoleScale *= (Time.deltaTime * 0.25f) + 1;
                 timer -= Time.deltaTime;
 
-                RedStuff.transform.localScale = new Vector3( planetScale, planetScale, planetScale );
-                transform.localScale = new Vector3( planetScale, planetScale, planetScale );
+                RedStuff.transform.localScale = new Vector3( blackHoleScale, blackHoleScale, blackHoleScale );
+                transform.localScale = new Vector3( blackHoleScale, blackHoleScale, blackHoleScale );
 
                 Camera.main.GetComponent<BloomAndLensFlares>().bloomIntensity += Time.deltaTime * 10;
                 Camera.main.GetComponent<BloomAndLensFlares>().sepBlurSpread += Time.deltaTime * 10;
